@@ -167,4 +167,20 @@ public class GameTests
         Assert.True(Application.hasQuit);
         Assert.Equal(2, output.ToString().Split('\n').Count(line => line.StartsWith("t=")));
     }
+
+    [Fact]
+    public void ContinueOrF4AfterPausingFromTheMenuLetsThePlayerMoveAgain()
+    {
+        Level.Command("Escape");
+        Level.Command("click Pause");
+        Level.Command("Escape");
+        Level.Command("click Continue");
+        Level.Command("RightArrow 10");
+        Assert.Equal(0.1f, PlayerPosition.x, 0.001f);
+
+        Level.Command("Escape");
+        Level.Command("click Pause");
+        Level.Command("F4");
+        Assert.Contains("timeScale=1", Level.Command("RightArrow 10"));
+    }
 }

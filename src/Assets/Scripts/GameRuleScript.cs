@@ -190,13 +190,13 @@ public class GameRuleScript : MonoBehaviour
     public void GamePause()
     {
         SetGameState(GameState.gamePause);
-        MenuObj.SetActive(false);
+        MenuClose();
     }
 
     public void GameContinue()
     {
         ClearGameState(GameState.gamePause);
-        MenuObj.SetActive(false);
+        MenuClose();
     }
 
     public bool GameIsPause()
