@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Tilemaps;
 using Xunit;
 
 // One class, so that the tests run one at a time: the engine stand-in's state is static, as Unity's is.
