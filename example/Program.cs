@@ -38,7 +38,7 @@ public static class Level
     public static List<BugScript> bugs;
     public static GameObject menu, help, notification;
     public static TextMeshProUGUI text;
-    public static List<(GameObject panel, string name, Button button)> buttons;
+    public static List<(string name, Button button)> buttons;
 
     public static void Main()
     {
@@ -64,7 +64,7 @@ public static class Level
         KeyCode key = KeyCode.None;
         if (words.Length == 2 && words[0] == "click")
         {
-            Button button = buttons.FirstOrDefault(b => b.name == words[1] && b.panel.activeSelf && b.button.interactable).button;
+            Button button = buttons.FirstOrDefault(b => b.name == words[1] && b.button.gameObject.activeSelf && b.button.interactable).button;
             if (button == null)
             {
                 return "no button to click: " + words[1];
@@ -152,14 +152,14 @@ public static class Level
         rule.MenuObj = menu = Make("Menu", 0, 0);
         MenuScript menuScript = menu.AddComponent<MenuScript>();
         menuScript.gameRuleScript = rule;
-        buttons = new List<(GameObject, string, Button)>();
+        buttons = new List<(string, Button)>();
         foreach ((GameObject panel, string name, Action onClick) in new (GameObject, string, Action)[] {
             (menu, "Pause", rule.GamePause), (menu, "Continue", rule.GameContinue), (menu, "Restart", rule.GameRestart),
             (menu, "Exit", rule.GameExit), (notification, "Restart", rule.GameRestart), (notification, "Exit", rule.GameExit) })
         {
             Button button = panel.AddComponent<Button>();
             button.onClick.AddListener(onClick);
-            buttons.Add((panel, name, button));
+            buttons.Add((name, button));
         }
         menuScript.ButtonPause = buttons[0].button;
         menuScript.ButtonContinue = buttons[1].button;
