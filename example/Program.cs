@@ -135,7 +135,7 @@ public static class Level
         {
             GameObject bugObj = Make("Bug", x, y);
             bugObj.AddComponent<Rigidbody2D>();
-            bugObj.AddComponent<AudioSource>();
+            bugObj.AddComponent<AudioSource>().clip = new AudioClip { name = "Bug" };
             bugObj.AddComponent<Collider2D>();
             BugScript bug = bugObj.AddComponent<BugScript>();
             bug.gameRule = rule;

@@ -61,6 +61,7 @@ namespace UnityEngine
                 }
             }
             touching = now;
+            AudioSource.Mix();
             Time.time += Time.deltaTime;
         }
     }

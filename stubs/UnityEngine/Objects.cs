@@ -134,10 +134,31 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
+        private static readonly List<(AudioSource source, string name)> playing = new List<(AudioSource, string)>();
+        public AudioClip clip;
+
         public void Play()
         {
-            Console.WriteLine("sound: " + gameObject.name);
+            playing.Add((this, gameObject.name));
         }
+
+        // Plays the clip from an object of its own, so it goes on when the caller is destroyed.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            playing.Add((null, clip.name));
+        }
+
+        // At the end of a frame: a sound is heard unless its source was destroyed in the frame, which stops it.
+        internal static void Mix()
+        {
+            playing.Where(sound => sound.source is null || !sound.source.destroyed).ToList().ForEach(sound => Console.WriteLine("sound: " + sound.name));
+            playing.Clear();
+        }
+    }
+
+    // Blank: a clip here has only its name.
+    public class AudioClip : Object
+    {
     }
 
     public class Animator : Component

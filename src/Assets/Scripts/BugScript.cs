@@ -71,7 +71,7 @@ public class BugScript : MonoBehaviour
         {
             if (gameRule.PlayerIsSupper())
             {
-                audioSource.Play();
+                AudioSource.PlayClipAtPoint(audioSource.clip, transform.position);
                 Destroy(gameObject);
                 return;
             }
