@@ -142,7 +142,7 @@ namespace UnityEngine
             playing.Add((this, gameObject.name));
         }
 
-        // Plays the clip from an object of its own, so it goes on when the caller is destroyed.
+        // Unity plays the clip from an object of its own, so nothing the caller destroys stops it: it has no source here.
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {
             playing.Add((null, clip.name));
